@@ -1,0 +1,68 @@
+using System.Globalization;
+using System.IO;
+
+using Android.App;
+using Android.OS;
+using Android.Views;
+using Android.Webkit;
+
+namespace FleetView.Droid
+{
+  /// <summary>
+  /// Shows the data privacy page from the app assets in the UI language, with English as the
+  /// fallback.
+  /// </summary>
+  public class DataPrivacyFragment : Fragment
+  {
+    public override void OnCreate(Bundle savedInstanceState)
+    {
+      base.OnCreate(savedInstanceState);
+      Activity.Title = GetString(Resource.String.dataPrivacy_title);
+    }
+
+    public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+    {
+      // The WebView is built in code, so no layout resource is needed.
+      var view = new WebView(inflater.Context);
+      view.Settings.CacheMode = CacheModes.Default;
+      view.Settings.JavaScriptEnabled = true;
+      return view;
+    }
+
+    public override void OnViewCreated(View view, Bundle savedInstanceState)
+    {
+      base.OnViewCreated(view, savedInstanceState);
+      // The language code is upper-cased to match the asset names, so "de" becomes "DE" and opens
+      // Data_privacy_DE.html.
+      using (var stream = CreateStream(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName.ToUpperInvariant()))
+      using (var reader = new StreamReader(stream))
+      {
+        var content = reader.ReadToEnd();
+        reader.Close();
+        stream.Close();
+        ((WebView)view).LoadDataWithBaseURL(null, content, "text/html", "utf-8", null);
+      }
+    }
+
+    /// <summary>
+    /// Any failure to open the language file, such as a missing asset, falls back to the English
+    /// page, so a page always loads if the English asset exists.
+    /// </summary>
+    private Stream CreateStream(string languageCode)
+    {
+      if (string.IsNullOrWhiteSpace(languageCode))
+      {
+        return Context.Assets.Open("DataPrivacy/Data_privacy_EN.html", Android.Content.Res.Access.Buffer);
+      }
+
+      try
+      {
+        return Context.Assets.Open("DataPrivacy/Data_privacy_" + languageCode + ".html", Android.Content.Res.Access.Buffer);
+      }
+      catch (System.Exception)
+      {
+        return Context.Assets.Open("DataPrivacy/Data_privacy_EN.html", Android.Content.Res.Access.Buffer);
+      }
+    }
+  }
+}
