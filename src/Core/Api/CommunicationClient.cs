@@ -1,6 +1,4 @@
-using FleetView.Core.Api.Objects;
 using FleetView.Core.Udp;
-using FleetView.Core.Helper;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -103,8 +101,7 @@ namespace FleetView.Core.Api
 			_filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "LogInformation.txt");
 
 			// A "rest-demo" host switches every GET to canned responses and turns off UDP sending.
-			if (baseUrl.Host.Contains("rest-demo"))
-				_reader = new LogReader();
+			_reader = baseUrl.Host.Contains("rest-demo") ? new LogReader() : null;
 		}
 		#endregion
 

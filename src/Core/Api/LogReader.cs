@@ -124,7 +124,7 @@ namespace FleetView.Core.Api
       try
       {
         //Remove comments, etc
-        for (var i = 1; i < lines.Length - 1; i++) //Skip First Line
+        for (var i = 1; i < lines.Length; i++) //Skip First Line
         {
           // Lines containing '<', which are treated as HTML, and blank lines are dropped.
           if (!lines[i].Contains("<") && !string.IsNullOrWhiteSpace(lines[i]))

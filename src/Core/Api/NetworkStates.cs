@@ -1,0 +1,8 @@
+namespace FleetView.Core.Api
+{
+  public enum NetworkStates
+  {
+    Online,
+    Offline
+  }
+}
