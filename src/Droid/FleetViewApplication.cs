@@ -40,6 +40,27 @@ namespace FleetView.Droid
             }
         }
 
+        public override void OnCreate()
+        {
+            base.OnCreate();
+
+            var configuration = new ApiConfiguration(this);
+            var appDeviceId = configuration.GetAppDeviceId();
+            if (appDeviceId == Guid.Empty)
+            {
+                appDeviceId = configuration.CreateAppDeviceId();
+            }
+
+            CommunicationClient = new CommunicationClient(configuration.GetUrl(), configuration.GetUsername(), configuration.GetPassword(),
+                new Geosensor(), appDeviceId, new NetworkSensor(this));
+
+            // The followed working groups are loaded in the background; the refresh timer then
+            // keeps their live data up to date.
+            CommunicationClient.GetWorkGroupInfoAsync(configuration.GetSelectedWorkingGroups())
+                .ContinueWith(t => CommunicationClient.Workgroups = t.Result);
+            CommunicationClient.StartRefreshTimer();
+        }
+
         /// <summary>
         /// Checks the validity of the SSL certificate.
         /// </summary>

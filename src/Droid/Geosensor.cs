@@ -11,9 +11,7 @@ using Android.Runtime;
 using Microsoft.AppCenter.Crashes;
 
 using System;
-using FleetView.Core.Model;
 using FleetView.Core.Api;
-using FleetView.Core.Payload;
 
 namespace FleetView.Droid
 {

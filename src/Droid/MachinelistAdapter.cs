@@ -9,7 +9,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Java.Lang;
-using Java.Util.Zip;
 using CheckBox = Android.Widget.CheckBox;
 using Color = Android.Graphics.Color;
 

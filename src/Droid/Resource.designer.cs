@@ -8,7 +8,1020 @@ namespace FleetView.Droid {
 	/// </summary>
 	public partial class Resource {
 		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7F070000
+			public const int FVLogo = 2131165184;
+			
+			// aapt resource value: 0x7F070001
+			public const int ic_compass = 2131165185;
+			
+			// aapt resource value: 0x7F070002
+			public const int ic_compass_north = 2131165186;
+			
+			// aapt resource value: 0x7F070003
+			public const int ic_editBlue = 2131165187;
+			
+			// aapt resource value: 0x7F070004
+			public const int ic_layers = 2131165188;
+			
+			// aapt resource value: 0x7F070005
+			public const int ic_my_location = 2131165189;
+			
+			// aapt resource value: 0x7F070006
+			public const int ic_plusBlue = 2131165190;
+			
+			// aapt resource value: 0x7F070007
+			public const int ic_speed = 2131165191;
+			
+			// aapt resource value: 0x7F070008
+			public const int icon_map_combine_00_0033ff = 2131165192;
+			
+			// aapt resource value: 0x7F070009
+			public const int icon_map_combine_00_006666 = 2131165193;
+			
+			// aapt resource value: 0x7F07000A
+			public const int icon_map_combine_00_00cc99 = 2131165194;
+			
+			// aapt resource value: 0x7F07000B
+			public const int icon_map_combine_00_00ccff = 2131165195;
+			
+			// aapt resource value: 0x7F07000C
+			public const int icon_map_combine_00_333333 = 2131165196;
+			
+			// aapt resource value: 0x7F07000D
+			public const int icon_map_combine_00_3399ff = 2131165197;
+			
+			// aapt resource value: 0x7F07000E
+			public const int icon_map_combine_00_660099 = 2131165198;
+			
+			// aapt resource value: 0x7F07000F
+			public const int icon_map_combine_00_990066 = 2131165199;
+			
+			// aapt resource value: 0x7F070010
+			public const int icon_map_combine_00_993300 = 2131165200;
+			
+			// aapt resource value: 0x7F070011
+			public const int icon_map_combine_00_9966ff = 2131165201;
+			
+			// aapt resource value: 0x7F070012
+			public const int icon_map_combine_00_999999 = 2131165202;
+			
+			// aapt resource value: 0x7F070013
+			public const int icon_map_combine_00_cc00cc = 2131165203;
+			
+			// aapt resource value: 0x7F070014
+			public const int icon_map_combine_00_cc6600 = 2131165204;
+			
+			// aapt resource value: 0x7F070015
+			public const int icon_map_combine_00_cc9900 = 2131165205;
+			
+			// aapt resource value: 0x7F070016
+			public const int icon_map_combine_00_ff6666 = 2131165206;
+			
+			// aapt resource value: 0x7F070017
+			public const int icon_map_combine_100_0033ff = 2131165207;
+			
+			// aapt resource value: 0x7F070018
+			public const int icon_map_combine_100_006666 = 2131165208;
+			
+			// aapt resource value: 0x7F070019
+			public const int icon_map_combine_100_00cc99 = 2131165209;
+			
+			// aapt resource value: 0x7F07001A
+			public const int icon_map_combine_100_00ccff = 2131165210;
+			
+			// aapt resource value: 0x7F07001B
+			public const int icon_map_combine_100_333333 = 2131165211;
+			
+			// aapt resource value: 0x7F07001C
+			public const int icon_map_combine_100_3399ff = 2131165212;
+			
+			// aapt resource value: 0x7F07001D
+			public const int icon_map_combine_100_660099 = 2131165213;
+			
+			// aapt resource value: 0x7F07001E
+			public const int icon_map_combine_100_990066 = 2131165214;
+			
+			// aapt resource value: 0x7F07001F
+			public const int icon_map_combine_100_993300 = 2131165215;
+			
+			// aapt resource value: 0x7F070020
+			public const int icon_map_combine_100_9966ff = 2131165216;
+			
+			// aapt resource value: 0x7F070021
+			public const int icon_map_combine_100_999999 = 2131165217;
+			
+			// aapt resource value: 0x7F070022
+			public const int icon_map_combine_100_cc00cc = 2131165218;
+			
+			// aapt resource value: 0x7F070023
+			public const int icon_map_combine_100_cc6600 = 2131165219;
+			
+			// aapt resource value: 0x7F070024
+			public const int icon_map_combine_100_cc9900 = 2131165220;
+			
+			// aapt resource value: 0x7F070025
+			public const int icon_map_combine_100_ff6666 = 2131165221;
+			
+			// aapt resource value: 0x7F070026
+			public const int icon_map_combine_20_0033ff = 2131165222;
+			
+			// aapt resource value: 0x7F070027
+			public const int icon_map_combine_20_006666 = 2131165223;
+			
+			// aapt resource value: 0x7F070028
+			public const int icon_map_combine_20_00cc99 = 2131165224;
+			
+			// aapt resource value: 0x7F070029
+			public const int icon_map_combine_20_00ccff = 2131165225;
+			
+			// aapt resource value: 0x7F07002A
+			public const int icon_map_combine_20_333333 = 2131165226;
+			
+			// aapt resource value: 0x7F07002B
+			public const int icon_map_combine_20_3399ff = 2131165227;
+			
+			// aapt resource value: 0x7F07002C
+			public const int icon_map_combine_20_660099 = 2131165228;
+			
+			// aapt resource value: 0x7F07002D
+			public const int icon_map_combine_20_990066 = 2131165229;
+			
+			// aapt resource value: 0x7F07002E
+			public const int icon_map_combine_20_993300 = 2131165230;
+			
+			// aapt resource value: 0x7F07002F
+			public const int icon_map_combine_20_9966ff = 2131165231;
+			
+			// aapt resource value: 0x7F070030
+			public const int icon_map_combine_20_999999 = 2131165232;
+			
+			// aapt resource value: 0x7F070031
+			public const int icon_map_combine_20_cc00cc = 2131165233;
+			
+			// aapt resource value: 0x7F070032
+			public const int icon_map_combine_20_cc6600 = 2131165234;
+			
+			// aapt resource value: 0x7F070033
+			public const int icon_map_combine_20_cc9900 = 2131165235;
+			
+			// aapt resource value: 0x7F070034
+			public const int icon_map_combine_20_ff6666 = 2131165236;
+			
+			// aapt resource value: 0x7F070035
+			public const int icon_map_combine_40_0033ff = 2131165237;
+			
+			// aapt resource value: 0x7F070036
+			public const int icon_map_combine_40_006666 = 2131165238;
+			
+			// aapt resource value: 0x7F070037
+			public const int icon_map_combine_40_00cc99 = 2131165239;
+			
+			// aapt resource value: 0x7F070038
+			public const int icon_map_combine_40_00ccff = 2131165240;
+			
+			// aapt resource value: 0x7F070039
+			public const int icon_map_combine_40_333333 = 2131165241;
+			
+			// aapt resource value: 0x7F07003A
+			public const int icon_map_combine_40_3399ff = 2131165242;
+			
+			// aapt resource value: 0x7F07003B
+			public const int icon_map_combine_40_660099 = 2131165243;
+			
+			// aapt resource value: 0x7F07003C
+			public const int icon_map_combine_40_990066 = 2131165244;
+			
+			// aapt resource value: 0x7F07003D
+			public const int icon_map_combine_40_993300 = 2131165245;
+			
+			// aapt resource value: 0x7F07003E
+			public const int icon_map_combine_40_9966ff = 2131165246;
+			
+			// aapt resource value: 0x7F07003F
+			public const int icon_map_combine_40_999999 = 2131165247;
+			
+			// aapt resource value: 0x7F070040
+			public const int icon_map_combine_40_cc00cc = 2131165248;
+			
+			// aapt resource value: 0x7F070041
+			public const int icon_map_combine_40_cc6600 = 2131165249;
+			
+			// aapt resource value: 0x7F070042
+			public const int icon_map_combine_40_cc9900 = 2131165250;
+			
+			// aapt resource value: 0x7F070043
+			public const int icon_map_combine_40_ff6666 = 2131165251;
+			
+			// aapt resource value: 0x7F070044
+			public const int icon_map_combine_60_0033ff = 2131165252;
+			
+			// aapt resource value: 0x7F070045
+			public const int icon_map_combine_60_006666 = 2131165253;
+			
+			// aapt resource value: 0x7F070046
+			public const int icon_map_combine_60_00cc99 = 2131165254;
+			
+			// aapt resource value: 0x7F070047
+			public const int icon_map_combine_60_00ccff = 2131165255;
+			
+			// aapt resource value: 0x7F070048
+			public const int icon_map_combine_60_333333 = 2131165256;
+			
+			// aapt resource value: 0x7F070049
+			public const int icon_map_combine_60_3399ff = 2131165257;
+			
+			// aapt resource value: 0x7F07004A
+			public const int icon_map_combine_60_660099 = 2131165258;
+			
+			// aapt resource value: 0x7F07004B
+			public const int icon_map_combine_60_990066 = 2131165259;
+			
+			// aapt resource value: 0x7F07004C
+			public const int icon_map_combine_60_993300 = 2131165260;
+			
+			// aapt resource value: 0x7F07004D
+			public const int icon_map_combine_60_9966ff = 2131165261;
+			
+			// aapt resource value: 0x7F07004E
+			public const int icon_map_combine_60_999999 = 2131165262;
+			
+			// aapt resource value: 0x7F07004F
+			public const int icon_map_combine_60_cc00cc = 2131165263;
+			
+			// aapt resource value: 0x7F070050
+			public const int icon_map_combine_60_cc6600 = 2131165264;
+			
+			// aapt resource value: 0x7F070051
+			public const int icon_map_combine_60_cc9900 = 2131165265;
+			
+			// aapt resource value: 0x7F070052
+			public const int icon_map_combine_60_ff6666 = 2131165266;
+			
+			// aapt resource value: 0x7F070053
+			public const int icon_map_combine_80_0033ff = 2131165267;
+			
+			// aapt resource value: 0x7F070054
+			public const int icon_map_combine_80_006666 = 2131165268;
+			
+			// aapt resource value: 0x7F070055
+			public const int icon_map_combine_80_00cc99 = 2131165269;
+			
+			// aapt resource value: 0x7F070056
+			public const int icon_map_combine_80_00ccff = 2131165270;
+			
+			// aapt resource value: 0x7F070057
+			public const int icon_map_combine_80_333333 = 2131165271;
+			
+			// aapt resource value: 0x7F070058
+			public const int icon_map_combine_80_3399ff = 2131165272;
+			
+			// aapt resource value: 0x7F070059
+			public const int icon_map_combine_80_660099 = 2131165273;
+			
+			// aapt resource value: 0x7F07005A
+			public const int icon_map_combine_80_990066 = 2131165274;
+			
+			// aapt resource value: 0x7F07005B
+			public const int icon_map_combine_80_993300 = 2131165275;
+			
+			// aapt resource value: 0x7F07005C
+			public const int icon_map_combine_80_9966ff = 2131165276;
+			
+			// aapt resource value: 0x7F07005D
+			public const int icon_map_combine_80_999999 = 2131165277;
+			
+			// aapt resource value: 0x7F07005E
+			public const int icon_map_combine_80_cc00cc = 2131165278;
+			
+			// aapt resource value: 0x7F07005F
+			public const int icon_map_combine_80_cc6600 = 2131165279;
+			
+			// aapt resource value: 0x7F070060
+			public const int icon_map_combine_80_cc9900 = 2131165280;
+			
+			// aapt resource value: 0x7F070061
+			public const int icon_map_combine_80_ff6666 = 2131165281;
+			
+			// aapt resource value: 0x7F070062
+			public const int icon_map_offline = 2131165282;
+			
+			// aapt resource value: 0x7F070063
+			public const int icon_map_tractor_0033ff = 2131165283;
+			
+			// aapt resource value: 0x7F070064
+			public const int icon_map_tractor_006666 = 2131165284;
+			
+			// aapt resource value: 0x7F070065
+			public const int icon_map_tractor_00cc99 = 2131165285;
+			
+			// aapt resource value: 0x7F070066
+			public const int icon_map_tractor_00ccff = 2131165286;
+			
+			// aapt resource value: 0x7F070067
+			public const int icon_map_tractor_333333 = 2131165287;
+			
+			// aapt resource value: 0x7F070068
+			public const int icon_map_tractor_3399ff = 2131165288;
+			
+			// aapt resource value: 0x7F070069
+			public const int icon_map_tractor_660099 = 2131165289;
+			
+			// aapt resource value: 0x7F07006A
+			public const int icon_map_tractor_990066 = 2131165290;
+			
+			// aapt resource value: 0x7F07006B
+			public const int icon_map_tractor_993300 = 2131165291;
+			
+			// aapt resource value: 0x7F07006C
+			public const int icon_map_tractor_9966ff = 2131165292;
+			
+			// aapt resource value: 0x7F07006D
+			public const int icon_map_tractor_999999 = 2131165293;
+			
+			// aapt resource value: 0x7F07006E
+			public const int icon_map_tractor_cc00cc = 2131165294;
+			
+			// aapt resource value: 0x7F07006F
+			public const int icon_map_tractor_cc6600 = 2131165295;
+			
+			// aapt resource value: 0x7F070070
+			public const int icon_map_tractor_cc9900 = 2131165296;
+			
+			// aapt resource value: 0x7F070071
+			public const int icon_map_tractor_ff6666 = 2131165297;
+			
+			// aapt resource value: 0x7F070072
+			public const int icon_wg_m_feldhaecksler = 2131165298;
+			
+			// aapt resource value: 0x7F070073
+			public const int icon_wg_m_maehdrescher = 2131165299;
+			
+			// aapt resource value: 0x7F070074
+			public const int icon_wg_m_traktor = 2131165300;
+			
+			// aapt resource value: 0x7F070075
+			public const int icon_wl_m_feldhaecksler = 2131165301;
+			
+			// aapt resource value: 0x7F070076
+			public const int icon_wl_m_maehdrescher = 2131165302;
+			
+			// aapt resource value: 0x7F070077
+			public const int icon_wl_m_traktor = 2131165303;
+			
+			// aapt resource value: 0x7F070078
+			public const int map_icon_vorsatz_green = 2131165304;
+			
+			// aapt resource value: 0x7F070079
+			public const int map_icon_vorsatz_grey = 2131165305;
+			
+			// aapt resource value: 0x7F07007A
+			public const int map_icon_vorsatz_red = 2131165306;
+			
+			// aapt resource value: 0x7F07007B
+			public const int value_icon_list_busy = 2131165307;
+			
+			// aapt resource value: 0x7F07007C
+			public const int value_icon_list_korntank_black = 2131165308;
+			
+			// aapt resource value: 0x7F07007D
+			public const int value_icon_list_korntank_grey = 2131165309;
+			
+			// aapt resource value: 0x7F07007E
+			public const int value_icon_list_korntank_red = 2131165310;
+			
+			// aapt resource value: 0x7F07007F
+			public const int value_icon_list_korntank_yellow = 2131165311;
+			
+			// aapt resource value: 0x7F070080
+			public const int value_icon_list_parking = 2131165312;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
+		public partial class Id {
+			
+			// aapt resource value: 0x7F080000
+			public const int action_delete_workGroup = 2131230720;
+			
+			// aapt resource value: 0x7F080001
+			public const int cb_followed = 2131230721;
+			
+			// aapt resource value: 0x7F080002
+			public const int centerOwnPositionButton = 2131230722;
+			
+			// aapt resource value: 0x7F080003
+			public const int changeMapDirectionButton = 2131230723;
+			
+			// aapt resource value: 0x7F080004
+			public const int content_frame = 2131230724;
+			
+			// aapt resource value: 0x7F080005
+			public const int create_workingGroup_menu_create = 2131230725;
+			
+			// aapt resource value: 0x7F080006
+			public const int donorName = 2131230726;
+			
+			// aapt resource value: 0x7F080007
+			public const int dragLayout = 2131230727;
+			
+			// aapt resource value: 0x7F080008
+			public const int drawerLayout = 2131230728;
+			
+			// aapt resource value: 0x7F080009
+			public const int drawer_layout = 2131230729;
+			
+			// aapt resource value: 0x7F08000A
+			public const int editbutton = 2131230730;
+			
+			// aapt resource value: 0x7F08000B
+			public const int externalMachineName = 2131230731;
+			
+			// aapt resource value: 0x7F08000C
+			public const int frameLayoutMap = 2131230732;
+			
+			// aapt resource value: 0x7F08000D
+			public const int icon = 2131230733;
+			
+			// aapt resource value: 0x7F08000E
+			public const int iv_grain_tank_level_icon = 2131230734;
+			
+			// aapt resource value: 0x7F08000F
+			public const int iv_icon = 2131230735;
+			
+			// aapt resource value: 0x7F080010
+			public const int iv_machine_icon = 2131230736;
+			
+			// aapt resource value: 0x7F080011
+			public const int iv_machine_state = 2131230737;
+			
+			// aapt resource value: 0x7F080012
+			public const int iv_machine_tank = 2131230738;
+			
+			// aapt resource value: 0x7F080013
+			public const int iv_offline_icon = 2131230739;
+			
+			// aapt resource value: 0x7F080014
+			public const int iv_speed_icon = 2131230740;
+			
+			// aapt resource value: 0x7F080015
+			public const int iv_status_icon = 2131230741;
+			
+			// aapt resource value: 0x7F080016
+			public const int leftDrawer = 2131230742;
+			
+			// aapt resource value: 0x7F080017
+			public const int list_view = 2131230743;
+			
+			// aapt resource value: 0x7F080018
+			public const int lv_machines = 2131230744;
+			
+			// aapt resource value: 0x7F080019
+			public const int machineInfoBar = 2131230745;
+			
+			// aapt resource value: 0x7F08001A
+			public const int machineName = 2131230746;
+			
+			// aapt resource value: 0x7F08001B
+			public const int mapView = 2131230747;
+			
+			// aapt resource value: 0x7F08001C
+			public const int menu_create_workgroup = 2131230748;
+			
+			// aapt resource value: 0x7F08001D
+			public const int menu_item_navigation_drawer_item_data_privacy = 2131230749;
+			
+			// aapt resource value: 0x7F08001E
+			public const int menu_item_navigation_drawer_item_imprint = 2131230750;
+			
+			// aapt resource value: 0x7F08001F
+			public const int menu_item_navigation_drawer_item_map = 2131230751;
+			
+			// aapt resource value: 0x7F080020
+			public const int menu_item_navigation_drawer_item_meeting_points = 2131230752;
+			
+			// aapt resource value: 0x7F080021
+			public const int menu_item_navigation_drawer_item_settings = 2131230753;
+			
+			// aapt resource value: 0x7F080022
+			public const int menu_item_navigation_drawer_item_terms_of_use = 2131230754;
+			
+			// aapt resource value: 0x7F080023
+			public const int menu_item_navigation_drawer_item_third_party_licence = 2131230755;
+			
+			// aapt resource value: 0x7F080024
+			public const int menu_select_workgroups = 2131230756;
+			
+			// aapt resource value: 0x7F080025
+			public const int menu_toggle_list = 2131230757;
+			
+			// aapt resource value: 0x7F080026
+			public const int nav_view = 2131230758;
+			
+			// aapt resource value: 0x7F080027
+			public const int next = 2131230759;
+			
+			// aapt resource value: 0x7F080028
+			public const int switchMapTypeButton = 2131230760;
+			
+			// aapt resource value: 0x7F080029
+			public const int tb_default = 2131230761;
+			
+			// aapt resource value: 0x7F08002A
+			public const int textView_CreateWorkGroupName = 2131230762;
+			
+			// aapt resource value: 0x7F08002B
+			public const int title = 2131230763;
+			
+			// aapt resource value: 0x7F08002C
+			public const int toolbar = 2131230764;
+			
+			// aapt resource value: 0x7F08002D
+			public const int tv_color_bar = 2131230765;
+			
+			// aapt resource value: 0x7F08002E
+			public const int tv_donor_name = 2131230766;
+			
+			// aapt resource value: 0x7F08002F
+			public const int tv_grain_tank_level = 2131230767;
+			
+			// aapt resource value: 0x7F080030
+			public const int tv_grain_tank_level_content = 2131230768;
+			
+			// aapt resource value: 0x7F080031
+			public const int tv_machine_name = 2131230769;
+			
+			// aapt resource value: 0x7F080032
+			public const int tv_machine_percent = 2131230770;
+			
+			// aapt resource value: 0x7F080033
+			public const int tv_machine_speed = 2131230771;
+			
+			// aapt resource value: 0x7F080034
+			public const int tv_machine_tank = 2131230772;
+			
+			// aapt resource value: 0x7F080035
+			public const int tv_machine_unit = 2131230773;
+			
+			// aapt resource value: 0x7F080036
+			public const int tv_offline_since = 2131230774;
+			
+			// aapt resource value: 0x7F080037
+			public const int tv_offline_since_content = 2131230775;
+			
+			// aapt resource value: 0x7F080038
+			public const int tv_speed = 2131230776;
+			
+			// aapt resource value: 0x7F080039
+			public const int tv_speed_content = 2131230777;
+			
+			// aapt resource value: 0x7F08003A
+			public const int tv_title = 2131230778;
+			
+			// aapt resource value: 0x7F08003B
+			public const int workGroupDetailsListView = 2131230779;
+			
+			// aapt resource value: 0x7F08003C
+			public const int workGroupName = 2131230780;
+			
+			// aapt resource value: 0x7F08003D
+			public const int workGroupsListView = 2131230781;
+			
+			static Id() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Id() {
+			}
+		}
+		
+		public partial class Layout {
+			
+			// aapt resource value: 0x7F0B0000
+			public const int CreateWorkgroupName = 2131427328;
+			
+			// aapt resource value: 0x7F0B0001
+			public const int activity_machines_selection = 2131427329;
+			
+			// aapt resource value: 0x7F0B0002
+			public const int activity_main = 2131427330;
+			
+			// aapt resource value: 0x7F0B0003
+			public const int activity_workGroupDetails = 2131427331;
+			
+			// aapt resource value: 0x7F0B0004
+			public const int adapter_workGroup_details = 2131427332;
+			
+			// aapt resource value: 0x7F0B0005
+			public const int adapter_workGroup_detailsSectionHeader = 2131427333;
+			
+			// aapt resource value: 0x7F0B0006
+			public const int adapter_workGroup_machines = 2131427334;
+			
+			// aapt resource value: 0x7F0B0007
+			public const int machine_infobar_cell = 2131427335;
+			
+			// aapt resource value: 0x7F0B0008
+			public const int map = 2131427336;
+			
+			// aapt resource value: 0x7F0B0009
+			public const int row_machine_list = 2131427337;
+			
+			// aapt resource value: 0x7F0B000A
+			public const int row_select_machine = 2131427338;
+			
+			// aapt resource value: 0x7F0B000B
+			public const int row_workgroup = 2131427339;
+			
+			// aapt resource value: 0x7F0B000C
+			public const int workGroupDetails_header = 2131427340;
+			
+			// aapt resource value: 0x7F0B000D
+			public const int workgroup_details_add_machines = 2131427341;
+			
+			// aapt resource value: 0x7F0B000E
+			public const int workgroup_list = 2131427342;
+			
+			static Layout() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
+			}
+		}
+		
+		public partial class Menu {
+			
+			// aapt resource value: 0x7F0C0000
+			public const int menu = 2131492864;
+			
+			// aapt resource value: 0x7F0C0001
+			public const int menu_workgroup = 2131492865;
+			
+			// aapt resource value: 0x7F0C0002
+			public const int navigation_drawer = 2131492866;
+			
+			// aapt resource value: 0x7F0C0003
+			public const int next_settings = 2131492867;
+			
+			// aapt resource value: 0x7F0C0004
+			public const int workgroup_create = 2131492868;
+			
+			// aapt resource value: 0x7F0C0005
+			public const int workgroup_create_new = 2131492869;
+			
+			// aapt resource value: 0x7F0C0006
+			public const int workgroups = 2131492870;
+			
+			static Menu() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Menu() {
+			}
+		}
+		
+		public partial class String {
+			
+			// aapt resource value: 0x7F100000
+			public const int CouplerList_Title = 2131755008;
+			
+			// aapt resource value: 0x7F100001
+			public const int CreateWorkingGroup_CreateTitle = 2131755009;
+			
+			// aapt resource value: 0x7F100002
+			public const int CreateWorkingGroup_Creation = 2131755010;
+			
+			// aapt resource value: 0x7F100003
+			public const int CreateWorkingGroup_CreationError = 2131755011;
+			
+			// aapt resource value: 0x7F100004
+			public const int CreateWorkingGroup_CreationMissingMachines = 2131755012;
+			
+			// aapt resource value: 0x7F100005
+			public const int FleetCouplingList_Title = 2131755013;
+			
+			// aapt resource value: 0x7F100006
+			public const int Loading = 2131755014;
+			
+			// aapt resource value: 0x7F100007
+			public const int WorkingGroupSelection_NoInternetAlert = 2131755015;
+			
+			// aapt resource value: 0x7F100008
+			public const int WorkingGroupSelection_Title = 2131755016;
+			
+			// aapt resource value: 0x7F100009
+			public const int alert_network_not_available = 2131755017;
+			
+			// aapt resource value: 0x7F10000A
+			public const int app_name = 2131755018;
+			
+			// aapt resource value: 0x7F10000B
+			public const int close_navigation_drawer = 2131755019;
+			
+			// aapt resource value: 0x7F10000C
+			public const int create = 2131755020;
+			
+			// aapt resource value: 0x7F10000D
+			public const int createWorkgroup_notificationBody = 2131755021;
+			
+			// aapt resource value: 0x7F10000E
+			public const int createWorkgroup_notificationTitle = 2131755022;
+			
+			// aapt resource value: 0x7F10000F
+			public const int create_workgroup = 2131755023;
+			
+			// aapt resource value: 0x7F100010
+			public const int dataPrivacy_title = 2131755024;
+			
+			// aapt resource value: 0x7F100011
+			public const int foreign_equipment = 2131755025;
+			
+			// aapt resource value: 0x7F100012
+			public const int grain_tank_level = 2131755026;
+			
+			// aapt resource value: 0x7F100013
+			public const int imprint_title = 2131755027;
+			
+			// aapt resource value: 0x7F100014
+			public const int login_workingGroupNameRequired = 2131755028;
+			
+			// aapt resource value: 0x7F100015
+			public const int menu_machine_list = 2131755029;
+			
+			// aapt resource value: 0x7F100016
+			public const int menu_map = 2131755030;
+			
+			// aapt resource value: 0x7F100017
+			public const int next = 2131755031;
+			
+			// aapt resource value: 0x7F100018
+			public const int notificationBackgroundService_text = 2131755032;
+			
+			// aapt resource value: 0x7F100019
+			public const int open_navigation_drawer = 2131755033;
+			
+			// aapt resource value: 0x7F10001A
+			public const int own_machines = 2131755034;
+			
+			// aapt resource value: 0x7F10001B
+			public const int permissions_background_service_info = 2131755035;
+			
+			// aapt resource value: 0x7F10001C
+			public const int select_workgroups = 2131755036;
+			
+			// aapt resource value: 0x7F10001D
+			public const int settings_logErrors = 2131755037;
+			
+			// aapt resource value: 0x7F10001E
+			public const int settings_password = 2131755038;
+			
+			// aapt resource value: 0x7F10001F
+			public const int settings_title = 2131755039;
+			
+			// aapt resource value: 0x7F100020
+			public const int settings_username = 2131755040;
+			
+			// aapt resource value: 0x7F100021
+			public const int setup_machine_selection = 2131755041;
+			
+			// aapt resource value: 0x7F100022
+			public const int termsOfUse_title = 2131755042;
+			
+			// aapt resource value: 0x7F100023
+			public const int text_error_message = 2131755043;
+			
+			// aapt resource value: 0x7F100024
+			public const int thirdPartyLicence_title = 2131755044;
+			
+			// aapt resource value: 0x7F100025
+			public const int timeout_main = 2131755045;
+			
+			// aapt resource value: 0x7F100026
+			public const int value_description_offline = 2131755046;
+			
+			// aapt resource value: 0x7F100027
+			public const int value_description_speed = 2131755047;
+			
+			// aapt resource value: 0x7F100028
+			public const int workGroupDetails_confirmDelete = 2131755048;
+			
+			// aapt resource value: 0x7F100029
+			public const int workGroupDetails_delete = 2131755049;
+			
+			// aapt resource value: 0x7F10002A
+			public const int workGroupDetails_errorSave = 2131755050;
+			
+			// aapt resource value: 0x7F10002B
+			public const int workGroupDetails_externalMachines = 2131755051;
+			
+			// aapt resource value: 0x7F10002C
+			public const int workGroupDetails_ownMachines = 2131755052;
+			
+			// aapt resource value: 0x7F10002D
+			public const int workgroupDetails_machinesNotValid = 2131755053;
+			
+			// aapt resource value: 0x7F10002E
+			public const int workgroupDetails_notValid = 2131755054;
+			
+			// aapt resource value: 0x7F10002F
+			public const int workgroups_title = 2131755055;
+			
+			static String() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private String() {
+			}
+		}
+		
 		public partial class Styleable {
+			
+			public static int[] ActionBar;
+			
+			public static int[] ActionBarLayout;
+			
+			public static int[] ActionMenuItemView;
+			
+			public static int[] ActionMenuView;
+			
+			public static int[] ActionMode;
+			
+			public static int[] ActivityChooserView;
+			
+			public static int[] AlertDialog;
+			
+			public static int[] AnimatedStateListDrawableCompat;
+			
+			public static int[] AnimatedStateListDrawableItem;
+			
+			public static int[] AnimatedStateListDrawableTransition;
+			
+			public static int[] AppBarLayout;
+			
+			public static int[] AppBarLayoutStates;
+			
+			public static int[] AppBarLayout_Layout;
+			
+			public static int[] AppCompatImageView;
+			
+			public static int[] AppCompatSeekBar;
+			
+			public static int[] AppCompatTextHelper;
+			
+			public static int[] AppCompatTextView;
+			
+			public static int[] AppCompatTheme;
+			
+			public static int[] BackgroundStyle;
+			
+			public static int[] BottomAppBar;
+			
+			public static int[] BottomNavigationView;
+			
+			public static int[] BottomSheetBehavior_Layout;
+			
+			public static int[] ButtonBarLayout;
+			
+			public static int[] CardView;
+			
+			public static int[] CheckBoxPreference;
+			
+			public static int[] Chip;
+			
+			public static int[] ChipGroup;
+			
+			public static int[] CollapsingToolbarLayout;
+			
+			public static int[] CollapsingToolbarLayout_Layout;
+			
+			public static int[] ColorStateListItem;
+			
+			public static int[] CompoundButton;
+			
+			public static int[] CoordinatorLayout;
+			
+			public static int[] CoordinatorLayout_Layout;
+			
+			public static int[] DesignTheme;
+			
+			public static int[] DialogPreference;
+			
+			public static int[] DrawerArrowToggle;
+			
+			public static int[] FloatingActionButton;
+			
+			public static int[] FloatingActionButton_Behavior_Layout;
+			
+			public static int[] FlowLayout;
+			
+			public static int[] FontFamily;
+			
+			public static int[] FontFamilyFont;
+			
+			public static int[] ForegroundLinearLayout;
+			
+			public static int[] GradientColor;
+			
+			public static int[] GradientColorItem;
+			
+			public static int[] LinearLayoutCompat;
+			
+			public static int[] LinearLayoutCompat_Layout;
+			
+			public static int[] ListPopupWindow;
+			
+			public static int[] ListPreference;
+			
+			public static int[] LoadingImageView;
+			
+			public static int[] MapAttrs;
+			
+			public static int[] MaterialButton;
+			
+			public static int[] MaterialCardView;
+			
+			public static int[] MaterialComponentsTheme;
+			
+			public static int[] MenuGroup;
+			
+			public static int[] MenuItem;
+			
+			public static int[] MenuView;
+			
+			public static int[] MultiSelectListPreference;
+			
+			public static int[] NavigationView;
+			
+			public static int[] PopupWindow;
+			
+			public static int[] PopupWindowBackgroundState;
+			
+			public static int[] Preference;
+			
+			public static int[] PreferenceFragment;
+			
+			public static int[] PreferenceFragmentCompat;
+			
+			public static int[] PreferenceGroup;
+			
+			public static int[] PreferenceImageView;
+			
+			public static int[] PreferenceTheme;
+			
+			public static int[] RecycleListView;
+			
+			public static int[] RecyclerView;
+			
+			public static int[] ScrimInsetsFrameLayout;
+			
+			public static int[] ScrollingViewBehavior_Layout;
+			
+			public static int[] SearchView;
+			
+			public static int[] SeekBarPreference;
+			
+			public static int[] SignInButton;
+			
+			public static int[] Snackbar;
+			
+			public static int[] SnackbarLayout;
+			
+			public static int[] Spinner;
+			
+			public static int[] StateListDrawable;
+			
+			public static int[] StateListDrawableItem;
+			
+			public static int[] SwitchCompat;
+			
+			public static int[] SwitchPreference;
+			
+			public static int[] SwitchPreferenceCompat;
+			
+			public static int[] TabItem;
+			
+			public static int[] TabLayout;
+			
+			public static int[] TextAppearance;
+			
+			public static int[] TextInputLayout;
+			
+			public static int[] ThemeEnforcement;
+			
+			public static int[] Toolbar;
+			
+			public static int[] View;
+			
+			public static int[] ViewBackgroundHelper;
+			
+			public static int[] ViewStubCompat;
 			
 			static Styleable() {
 				ActionBar = new int[] {

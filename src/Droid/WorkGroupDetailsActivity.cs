@@ -11,7 +11,6 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Content;
-using Android.Support.V4.View;
 using Android.Views;
 using Android.Util;
 using Newtonsoft.Json;
