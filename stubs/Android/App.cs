@@ -65,6 +65,8 @@ namespace Android.App
         internal int RequestCode = -1;
         internal Result ResultCode = Result.Canceled;
         internal bool Resumed;
+        // The phone this activity runs on, also after a new Device has started.
+        private readonly Device _device = Device.Current;
         private string _title;
 
         public Intent Intent { get; set; }
@@ -119,11 +121,11 @@ namespace Android.App
         public void SetContentView(int layoutResID) => ContentView = LayoutInflater.Inflate(layoutResID, null);
         public T FindViewById<T>(int id) where T : View => ContentView?.FindViewById<T>(id);
         public View FindViewById(int id) => ContentView?.FindViewById(id);
-        public void RunOnUiThread(Action action) => Device.Current.RunOnUiThread(action);
-        public void Finish() => Device.Current.Finish(this);
+        public void RunOnUiThread(Action action) => _device.RunOnUiThread(action);
+        public void Finish() => _device.Finish(this);
         public void SetResult(Result resultCode) => ResultCode = resultCode;
-        public void StartActivityForResult(Intent intent, int requestCode) => Device.Current.StartActivity(intent, this, requestCode);
-        public override void StartActivity(Intent intent) => Device.Current.StartActivity(intent, this, -1);
+        public void StartActivityForResult(Intent intent, int requestCode) => _device.StartActivity(intent, this, requestCode);
+        public override void StartActivity(Intent intent) => _device.StartActivity(intent, this, -1);
 
         public void RequestPermissions(string[] permissions, int requestCode) =>
             Device.Current.RequestPermissions(permissions, results => OnRequestPermissionsResult(requestCode, permissions, results));

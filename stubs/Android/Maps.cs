@@ -55,11 +55,18 @@ namespace Android.Gms.Common.Apis
 
             public override bool IsConnected => _connected;
 
-            public override void Connect() => Device.Current.Post(() =>
+            /// <summary>
+            /// Connecting to Play services takes a moment, as on a phone.
+            /// </summary>
+            public override void Connect()
             {
-                _connected = true;
-                Callbacks.ForEach(c => c.OnConnected(null));
-            });
+                var device = Device.Current;
+                System.Threading.Tasks.Task.Delay(100).ContinueWith(t => device.Post(() =>
+                {
+                    _connected = true;
+                    Callbacks.ForEach(c => c.OnConnected(null));
+                }));
+            }
         }
     }
 }

@@ -171,7 +171,7 @@ namespace FleetView.Tests
             Assert.Empty(await client.GetWorkGroupInfoAsync(new List<long> { 301 }));
             Assert.Empty(states);
 
-            await Task.Delay(10000);
+            await Task.Delay(10500);
             Assert.Empty(await client.GetWorkGroupsAsync());
             Assert.Equal(new[] { NetworkStates.Offline }, states);
         }

@@ -30,11 +30,11 @@ namespace FleetView.Tests
         public static readonly string Root = FindRoot();
         protected readonly FleetServer.Server Server;
         protected readonly Sensors Sensors = new Sensors();
-        protected readonly string LogFile;
+        protected readonly string Home, LogFile;
 
         protected ServerTest()
         {
-            string home = Path.Combine(Path.GetTempPath(), "fleetview-tests-" + Guid.NewGuid());
+            string home = Home = Path.Combine(Path.GetTempPath(), "fleetview-tests-" + Guid.NewGuid());
             // The personal folder is $HOME/Documents where that exists.
             Directory.CreateDirectory(Path.Combine(home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", home);

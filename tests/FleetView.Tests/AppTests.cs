@@ -1,0 +1,68 @@
+using System.IO;
+using Android;
+using FleetView.Droid;
+using Xunit;
+
+namespace FleetView.Tests
+{
+    /// <summary>
+    /// The app on the Device, in-process, against the backend stand-in.
+    /// </summary>
+    public class AppTests : ServerTest
+    {
+        protected Device Device;
+
+        protected string Start()
+        {
+            Device = new Device(typeof(FleetViewApplication).Assembly, Path.Combine(Home, "device"));
+            return Device.Start();
+        }
+
+        [Fact]
+        public void StartsOnTheMapScreen()
+        {
+            string screen = Start();
+
+            Assert.StartsWith("== MainActivity \"Map\"", screen);
+            Assert.Contains("switchMapTypeButton: ic_layers", screen);
+            Assert.Contains("changeMapDirectionButton: ic_compass_north", screen);
+            Assert.Contains("centerOwnPositionButton: ic_my_location", screen);
+            Assert.Contains("map: normal", screen);
+            Assert.Contains("notification: \"FleetView is running\"", screen);
+            Assert.DoesNotContain("EXCEPTION", screen);
+        }
+
+        [Fact]
+        public void EachDrawerItemOpensItsScreen()
+        {
+            Start();
+
+            foreach (var (item, title, shows) in new[]
+            {
+                ("meeting_points", "Working groups", "list workGroupsListView"),
+                ("settings", "Settings", "pref Username: User name"),
+                ("imprint", "Imprint", "page \"Imprint\""),
+                ("terms_of_use", "Terms of use", "page \"Terms of use\""),
+                ("data_privacy", "Data privacy", "page \"Data privacy\""),
+                ("third_party_licence", "Third-party licences", "page \"Third-party licences\""),
+                ("map", "Map", "map: normal")
+            })
+            {
+                string screen = Device.Execute("drawer menu_item_navigation_drawer_item_" + item);
+                Assert.StartsWith($"== MainActivity \"{title}\"", screen);
+                Assert.Contains(shows, screen);
+                Assert.DoesNotContain("EXCEPTION", screen);
+            }
+        }
+
+        [Fact]
+        public void WorkingGroupsMenuLeadsToTheCreateScreen()
+        {
+            Start();
+            Device.Execute("drawer menu_item_navigation_drawer_item_meeting_points");
+
+            Assert.StartsWith("== WorkGroupsListActivity", Device.Execute("menu menu_select_workgroups"));
+            Assert.StartsWith("== CreateWorkgroupNameActivity", Device.Execute("menu menu_create_workgroup"));
+        }
+    }
+}
