@@ -18,6 +18,27 @@ namespace FleetView.Tests
             return Device.Start();
         }
 
+        /// <summary>
+        /// Logs in on the settings screen, follows the groups of those rows of the selection list
+        /// and waits on the map for a refresh.
+        /// </summary>
+        protected string LogInAndFollow(string user, string password, params int[] rows)
+        {
+            Start();
+            Device.Execute("dialog ok");
+            Device.Execute("drawer menu_item_navigation_drawer_item_settings");
+            Device.Execute("pref Username " + user);
+            Device.Execute("pref Password " + password);
+            Device.Execute("drawer menu_item_navigation_drawer_item_meeting_points");
+            Device.Execute("menu menu_select_workgroups");
+            Device.Execute("wait 1");
+            foreach (int row in rows)
+                Device.Execute("row workGroupsListView " + row);
+            Device.Execute("back");
+            Device.Execute("drawer menu_item_navigation_drawer_item_map");
+            return Device.Execute("wait 5");
+        }
+
         [Fact]
         public void StartsOnTheMapScreen()
         {
@@ -28,6 +49,7 @@ namespace FleetView.Tests
             Assert.Contains("changeMapDirectionButton: ic_compass_north", screen);
             Assert.Contains("centerOwnPositionButton: ic_my_location", screen);
             Assert.Contains("map: normal", screen);
+            Assert.DoesNotContain("machineInfoBar", screen);
             Assert.Contains("notification: \"FleetView is running\"", screen);
             Assert.DoesNotContain("EXCEPTION", screen);
         }
