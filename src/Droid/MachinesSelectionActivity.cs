@@ -254,14 +254,12 @@ namespace FleetView.Droid
 
         private void CommunicationClient_NetworkNotReachable(object sender, NetworkStateEventArgs e)
         {
-            // The toast is shown at most once per activity instance; the flag is set on any
-            // network event, even one that is not Offline.
+            // The toast is shown at most once per activity instance.
             if (e.NetworkState == NetworkStates.Offline && !_noInternetAlertAlreadyShown)
             {
                 Toast.MakeText(this, GetString(Resource.String.alert_network_not_available), ToastLength.Long).Show();
+                _noInternetAlertAlreadyShown = true;
             }
-
-            _noInternetAlertAlreadyShown = true;
         }
     }
 }

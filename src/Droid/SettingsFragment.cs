@@ -37,9 +37,12 @@ namespace FleetView.Droid
             {
                 case "Username":
                     CommunicationClient.Username = sharedPreferences.GetString(key, string.Empty);
+                    // The next refresh loads the info of the account now logged in.
+                    ((FleetViewApplication)Activity.Application).CommunicationClient.UserInfo = null;
                     break;
                 case "Password":
                     CommunicationClient.Password = sharedPreferences.GetString(key, string.Empty);
+                    ((FleetViewApplication)Activity.Application).CommunicationClient.UserInfo = null;
                     break;
                 case "logErrors":
                     // Reporting can only be switched where App Center was started.

@@ -357,9 +357,8 @@ namespace FleetView.Droid
             if (e.NetworkState == NetworkStates.Offline && !_noInternetAlertAlreadyShown)
             {
                 Toast.MakeText(this, GetString(Resource.String.timeout_main), ToastLength.Long).Show();
+                _noInternetAlertAlreadyShown = true;
             }
-            // The flag is set on any reported state, not only Offline.
-            _noInternetAlertAlreadyShown = true;
         }
     }
 }

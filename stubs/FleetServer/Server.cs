@@ -243,6 +243,8 @@ namespace FleetServer
             if (string.IsNullOrWhiteSpace(body.Name))
                 return Results.BadRequest();
             body.Id = _state.WorkingGroups.Select(g => g.Id).DefaultIfEmpty(300).Max() + 1;
+            body.MachineIds = body.MachineIds.Distinct().ToList();
+            body.CouplingIds = body.CouplingIds.Distinct().ToList();
             _state.WorkingGroups.Add(body);
             MarkChanged(body.Id);
             return Results.Ok();
@@ -258,8 +260,8 @@ namespace FleetServer
             if (string.IsNullOrWhiteSpace(body.Name))
                 return Results.BadRequest();
             group.Name = body.Name;
-            group.MachineIds = body.MachineIds;
-            group.CouplingIds = body.CouplingIds;
+            group.MachineIds = body.MachineIds.Distinct().ToList();
+            group.CouplingIds = body.CouplingIds.Distinct().ToList();
             MarkChanged(id);
             return Results.Ok();
         }

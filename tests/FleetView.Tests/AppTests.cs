@@ -12,9 +12,9 @@ namespace FleetView.Tests
     {
         protected Device Device;
 
-        protected string Start()
+        protected string Start(string locale = "en")
         {
-            Device = new Device(typeof(FleetViewApplication).Assembly, Path.Combine(Home, "device"));
+            Device = new Device(typeof(FleetViewApplication).Assembly, Path.Combine(Home, "device"), locale);
             return Device.Start();
         }
 
