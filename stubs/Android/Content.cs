@@ -242,7 +242,6 @@ namespace Android.Content
         ISharedPreferencesEditor PutString(string key, string value);
         ISharedPreferencesEditor PutBoolean(string key, bool value);
         bool Commit();
-        void Apply();
     }
 
     public interface ISharedPreferences
@@ -329,8 +328,6 @@ namespace Android.Content
                     listener.OnSharedPreferenceChanged(this, key);
             return true;
         }
-
-        public void Apply() => Commit();
 
         public void RegisterOnSharedPreferenceChangeListener(ISharedPreferencesOnSharedPreferenceChangeListener listener) => _listeners.Add(listener);
         public void UnregisterOnSharedPreferenceChangeListener(ISharedPreferencesOnSharedPreferenceChangeListener listener) => _listeners.Remove(listener);

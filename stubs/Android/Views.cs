@@ -279,7 +279,6 @@ namespace Android.Widget
         public class EditorActionEventArgs : EventArgs
         {
             public Android.Views.InputMethods.ImeAction ActionId { get; }
-            public bool Handled { get; set; } = true;
 
             public EditorActionEventArgs(Android.Views.InputMethods.ImeAction actionId) => ActionId = actionId;
         }

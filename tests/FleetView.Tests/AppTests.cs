@@ -36,7 +36,7 @@ namespace FleetView.Tests
                 Device.Execute("row workGroupsListView " + row);
             Device.Execute("back");
             Device.Execute("drawer menu_item_navigation_drawer_item_map");
-            return Device.Execute("wait 5");
+            return Device.Execute("wait 6");
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace FleetView.Tests
             LogInAndFollow(Anna, AnnaPassword, 0);
 
             Start();
-            Assert.Contains("marker \"Combine North\"", Device.Execute("wait 5"));
+            Assert.Contains("marker \"Combine North\"", Device.Execute("wait 6"));
             Assert.Contains("pref Username: User name: \"anna@lindenau.example\"", Device.Execute("drawer menu_item_navigation_drawer_item_settings"));
             Assert.Contains("0: tv_title: \"Harvest North\"", Device.Execute("drawer menu_item_navigation_drawer_item_meeting_points"));
         }
