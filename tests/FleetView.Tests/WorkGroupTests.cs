@@ -53,7 +53,8 @@ namespace FleetView.Tests
             LogInAndFollow(Ben, BenPassword, 0, 1);
             Device.Execute("drawer menu_item_navigation_drawer_item_meeting_points");
 
-            string screen = Device.Execute("menu menu_select_workgroups");
+            Device.Execute("menu menu_select_workgroups");
+            string screen = Device.Execute("wait 1");
             Assert.Contains("0: tv_title: \"Harvest North\" | cb_followed: [x]", screen);
             Assert.Contains("1: tv_title: \"Talgrund Silage\" | cb_followed: [x]", screen);
             Assert.Contains("0: tv_title: \"Harvest North\" | cb_followed: [ ]", Device.Execute("row workGroupsListView 0"));
@@ -84,9 +85,11 @@ namespace FleetView.Tests
             Assert.Contains("toast: \"Please add at least one machine to the working group.\"", Device.Execute("menu create_workingGroup_menu_create"));
 
             Device.Execute("tap editbutton 1");
+            Device.Execute("wait 1");
             Assert.Contains("1: bg #d3d3d3 | iv_icon: icon_wg_m_maehdrescher | tv_title: \"Combine South\"", Device.Execute("row lv_machines 1"));
             Device.Execute("back");
             Device.Execute("tap editbutton 2");
+            Device.Execute("wait 1");
             screen = Device.Execute("row lv_machines 0");
             Assert.Contains("0: bg #d3d3d3 | iv_icon: icon_wg_m_maehdrescher | tv_machine_name: \"Combine Talgrund\" | tv_donor_name: \"Talgrund Agrar\"", screen);
             screen = Device.Execute("back");
