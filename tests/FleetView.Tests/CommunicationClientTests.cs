@@ -168,11 +168,13 @@ namespace FleetView.Tests
             Sensors.Connected = false;
 
             Assert.Equal(0, (await client.GetUserInfoAsync()).Id);
-            Assert.Empty(await client.GetWorkGroupInfoAsync(new List<long> { 301 }));
+            // GetWorkGroupInfoAsync(ids) is left out: offline it remembers the ids in static state
+            // that a later client's refresh would reload.
+            Assert.Empty(await client.GetWorkGroupsAsync());
             Assert.Empty(states);
 
             await Task.Delay(10500);
-            Assert.Empty(await client.GetWorkGroupsAsync());
+            Assert.Empty(await client.GetCouplingsAsync());
             Assert.Equal(new[] { NetworkStates.Offline }, states);
         }
 
