@@ -14,8 +14,24 @@ namespace FleetView.Tests
 
         protected string Start(string locale = "en")
         {
+            StopApp();
             Device = new Device(typeof(FleetViewApplication).Assembly, Path.Combine(Home, "device"), locale);
             return Device.Start();
+        }
+
+        /// <summary>
+        /// Stops the refresh of the app started last, so that it sends no requests into later tests.
+        /// </summary>
+        private void StopApp()
+        {
+            if (Device != null)
+                ((FleetViewApplication)Android.App.Application.Context).CommunicationClient.StopRefreshTimer();
+        }
+
+        public override void Dispose()
+        {
+            StopApp();
+            base.Dispose();
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace FleetView.Tests
             return new CommunicationClient(new Uri($"https://{host}/TSRest"), user, password, Sensors, Guid.NewGuid(), Sensors);
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Server.DisposeAsync().AsTask().Wait();
         }
