@@ -239,9 +239,7 @@ namespace Android.App
 
     public class Notification : Java.Lang.Object
     {
-        internal string Title, Text, ChannelId;
-        internal int Icon;
-        internal bool Ongoing;
+        internal string Title, Text;
     }
 
     public enum NotificationImportance
@@ -251,13 +249,9 @@ namespace Android.App
 
     public class NotificationChannel : Java.Lang.Object
     {
-        internal readonly string Id, Name;
+        internal readonly string Id;
 
-        public NotificationChannel(string id, string name, NotificationImportance importance)
-        {
-            Id = id;
-            Name = name;
-        }
+        public NotificationChannel(string id, string name, NotificationImportance importance) => Id = id;
 
         public void EnableLights(bool lights) { }
         public void EnableVibration(bool vibration) { }
@@ -279,9 +273,7 @@ namespace Android.App
 
     public class PendingIntent : Java.Lang.Object
     {
-        internal Intent Intent;
-
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent { Intent = intent };
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent();
     }
 
     public class Dialog : Java.Lang.Object
@@ -419,14 +411,14 @@ namespace Android.Support.V4.App
         {
             private readonly Android.App.Notification _notification = new();
 
-            public Builder(Context context, string channelId) => _notification.ChannelId = channelId;
+            public Builder(Context context, string channelId) { }
 
             public Builder SetContentTitle(string title) { _notification.Title = title; return this; }
             public Builder SetContentText(string text) { _notification.Text = text; return this; }
-            public Builder SetSmallIcon(int icon) { _notification.Icon = icon; return this; }
-            public Builder SetOngoing(bool ongoing) { _notification.Ongoing = ongoing; return this; }
+            public Builder SetSmallIcon(int icon) => this;
+            public Builder SetOngoing(bool ongoing) => this;
             public Builder SetContentIntent(Android.App.PendingIntent intent) => this;
-            public Builder SetChannelId(string channelId) { _notification.ChannelId = channelId; return this; }
+            public Builder SetChannelId(string channelId) => this;
             public Android.App.Notification Build() => _notification;
         }
     }

@@ -204,18 +204,12 @@ namespace Android.Content
 
         public Type Component { get; }
 
-        public ActivityFlags Flags { get; private set; }
-
         public Intent(Context context, Type type)
         {
             Component = type;
         }
 
-        public Intent AddFlags(ActivityFlags flags)
-        {
-            Flags |= flags;
-            return this;
-        }
+        public Intent AddFlags(ActivityFlags flags) => this;
 
         public Intent PutExtra(string name, string value) => Put(name, value);
         public Intent PutExtra(string name, bool value) => Put(name, value);
