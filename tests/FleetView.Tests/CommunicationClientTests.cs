@@ -134,6 +134,21 @@ namespace FleetView.Tests
         }
 
         [Fact]
+        public async Task RefreshGoesOnAfterAnEmptyGroupResponse()
+        {
+            File.WriteAllLines(LogFile, new[] { "User;Date;StartRequest;EndRequest;JsonConvert;URL;Response",
+                $"{Anna};14.12.2026;10:00:00;10:00:01;10:00:01;https://rest-demo.fleet-backend.example/TSRest/prod/v001/workinggroup/info/301;" });
+            var demo = Client(Anna, AnnaPassword, "rest-demo.fleet-backend.example");
+            demo.Workgroups = await demo.GetWorkGroupInfoAsync(new List<long> { 301 });
+            var refreshed = new TaskCompletionSource();
+            demo.DataRefreshed += (s, e) => refreshed.TrySetResult();
+
+            demo.StartRefreshTimer();
+            await refreshed.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            demo.StopRefreshTimer();
+        }
+
+        [Fact]
         public async Task DemoModeReplaysTheLoggedResponses()
         {
             var client = Client(Anna, AnnaPassword);

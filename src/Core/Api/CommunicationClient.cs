@@ -54,10 +54,12 @@ namespace FleetView.Core.Api
 		private static string _liveDataBaseUrl;
 		private static Guid _appDeviceId;
 		private static string _filePath;
+		private static readonly object _logFileLock = new object();
 		private static LogReader _reader;
 		private static List<long> _selectedWorkgroupsId;
 		private IGeoSensor _geosensor;
 		private INetworkSensor _networksensor;
+		private bool _isRefreshing;
 		private Timer _refreshTimer;
 		private DateTime _networkNotAvailableSince;
         #endregion
@@ -763,11 +765,15 @@ namespace FleetView.Core.Api
 		/// </summary>
 		private static void LogApiCommunicationAsync(DateTime send, DateTime received, DateTime deserializeDuration, string url, string responseResult)
 		{
-			if (!File.Exists(_filePath))
+			// Requests that finish at the same time take turns, so neither write fails on the open file.
+			lock (_logFileLock)
 			{
-				File.WriteAllText(_filePath, "User;Date;StartRequest;EndRequest;JsonConvert;URL;Response\r\n");
+				if (!File.Exists(_filePath))
+				{
+					File.WriteAllText(_filePath, "User;Date;StartRequest;EndRequest;JsonConvert;URL;Response\r\n");
+				}
+				File.AppendAllText(_filePath, $"{Username};{send.ToString("d")};{send.ToString("T")};{received.ToString("T")};{deserializeDuration.ToString("T")};{url};{responseResult.Replace(Environment.NewLine, string.Empty)}\r\n");
 			}
-			File.AppendAllText(_filePath, $"{Username};{send.ToString("d")};{send.ToString("T")};{received.ToString("T")};{deserializeDuration.ToString("T")};{url};{responseResult.Replace(Environment.NewLine, string.Empty)}\r\n");
 		}
 		#endregion
 
@@ -880,6 +886,10 @@ namespace FleetView.Core.Api
 		/// </summary>
 		private async Task RefreshApiData()
 		{
+			// A run still waiting for the server lets the next tick pass instead of overlapping it.
+			if (_isRefreshing)
+				return;
+			_isRefreshing = true;
 			try
 			{
 				if (string.IsNullOrWhiteSpace(Username))
@@ -913,7 +923,7 @@ namespace FleetView.Core.Api
 
 				// Null entries are removed before the Select over Id below, which would otherwise
 				// throw.
-				if (Workgroups.Count > 0 && Workgroups.Contains(null))
+				if (Workgroups != null && Workgroups.Count > 0 && Workgroups.Contains(null))
 				{
 					Workgroups = Workgroups.Where(w => w != null).ToList();
 				}
@@ -948,6 +958,10 @@ namespace FleetView.Core.Api
 			catch (Exception e)
 			{
 				ApplicationLog.Report(e);
+			}
+			finally
+			{
+				_isRefreshing = false;
 			}
 		}
 		#endregion
@@ -989,10 +1003,10 @@ namespace FleetView.Core.Api
 				package.ProtocolType = 1;
 				package.Timestamp = DateTime.UtcNow;
 				// The speed from the sensor is converted by * 3.6 (m/s to km/h) and then scaled by
-				// 500, e.g. 2 m/s gives 3600. Negative values are clamped to 0 before building the
-				// payload.
+				// 500, e.g. 2 m/s gives 3600. Negative speeds and headings are clamped to 0 before
+				// building the payload.
 				long speed = (long)(GeoSensor.GetSpeed() * 3.6 * 500);
-				package.Payload = CreatePayload(speed >= 0 ? speed : 0, (long)GeoSensor.GetHeading());
+				package.Payload = CreatePayload(speed >= 0 ? speed : 0, Math.Max(0, (long)GeoSensor.GetHeading()));
 
 				await UdpCommunicationClient.SendProfilePackageAsync(package);
 			}
