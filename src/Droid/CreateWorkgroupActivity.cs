@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content.PM;
 using Android.Support.V7.App;
@@ -44,13 +45,16 @@ namespace FleetView.Droid
 
             _adapterExternalMachines = new WorkGroupDetailsAdapter(this);
             _adapterExternalMachines.Machines = _workGroup.Machines.Where(machine => machine.CouplingId != 0).OrderBy(m => m.Name).ToList();
-            ((FleetViewApplication)this.Application).CommunicationClient.GetCouplingsAsync().ContinueWith(t =>
+            ((FleetViewApplication)this.Application).CommunicationClient.GetCouplingsAsync().ContinueWith(t => RunOnUiThread(() =>
             {
-                // t.Result throws inside the continuation if the load failed, and the adapter is
-                // notified off the UI thread.
-                _adapterExternalMachines.Couplings = t.Result;
-                _adapterExternalMachines.NotifyDataSetChanged();
-            });
+                // A failed load leaves the couplings empty; the adapter is only touched on the UI
+                // thread.
+                if (t.Status == TaskStatus.RanToCompletion)
+                {
+                    _adapterExternalMachines.Couplings = t.Result;
+                    _adapterExternalMachines.NotifyDataSetChanged();
+                }
+            }));
 
             _sectionedAdapter = new SectionedWorkGroupDetailsAdapter(this, true);
             _sectionedAdapter.WorkGroup = _workGroup;
@@ -153,8 +157,8 @@ namespace FleetView.Droid
                     // list, so the two agree only when the list holds no nulls.
                     int index = ((FleetViewApplication)this.Application).CommunicationClient.Workgroups.Where(w => w != null).ToList().FindLastIndex(w => w.Id == -1);
 
-                    // The draft is removed before the request, so after a failed create a resume
-                    // finds no Id -1 group and starts a new empty one.
+                    // The draft is removed before the request and put back if the create fails, so
+                    // a resume still finds it.
                     if (index >= 0)
                     {
                         ((FleetViewApplication)this.Application).CommunicationClient.Workgroups.RemoveAt(index);
@@ -176,7 +180,11 @@ namespace FleetView.Droid
                             }
                             else
                             {
-                                RunOnUiThread(() => Toast.MakeText(this, GetString(Resource.String.CreateWorkingGroup_CreationError), ToastLength.Short).Show());
+                                RunOnUiThread(() =>
+                                {
+                                    ((FleetViewApplication)this.Application).CommunicationClient.Workgroups.Add(_workGroup);
+                                    Toast.MakeText(this, GetString(Resource.String.CreateWorkingGroup_CreationError), ToastLength.Short).Show();
+                                });
                             }
                         });
                     return true;

@@ -81,8 +81,9 @@ namespace FleetView.Droid
         public DateTime GetDateTime()
         {
             // Location.Time is milliseconds since the Unix epoch, converted here to a UTC
-            // DateTime.
-            return DateTimeOffset.FromUnixTimeMilliseconds(_locationManager.GetLastKnownLocation("gps").Time).UtcDateTime;
+            // DateTime; without a fix the default DateTime is returned.
+            var location = _locationManager?.GetLastKnownLocation("gps");
+            return location == null ? new DateTime() : DateTimeOffset.FromUnixTimeMilliseconds(location.Time).UtcDateTime;
         }
 
         public double GetHeading()

@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using Android.Support.V7.Widget;
 using System.Linq;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Android.Runtime;
 using Android.Views;
 
@@ -85,10 +86,12 @@ namespace FleetView.Droid
         {
             base.OnResume();
 
-            // Handlers are attached on every resume and detached in OnStop, so each resume must be
-            // matched by a stop or the click handler runs more than once.
+            // Handlers are attached on every resume and detached in OnStop; detaching first keeps a
+            // resume without a stop from attaching them twice.
+            _listView.ItemClick -= ListView_ItemClick;
             _listView.ItemClick += ListView_ItemClick;
 
+            ((FleetViewApplication)Application).CommunicationClient.NetworkNotReachable -= CommunicationClient_NetworkNotReachable;
             ((FleetViewApplication)Application).CommunicationClient.NetworkNotReachable += CommunicationClient_NetworkNotReachable;
 
             var isOwnMachineSelection = Intent.GetBooleanExtra("ShowOwnMachines", false);
@@ -111,9 +114,12 @@ namespace FleetView.Droid
 
                         RunOnUiThread(() =>
                             {
+                                // A failed request leaves the list as it was.
+                                if (t.Status != TaskStatus.RanToCompletion)
+                                {
+                                    return;
+                                }
                                 _adapter.ShowDonorname = false;
-                                // t.Result rethrows if the request faulted, and the exception then
-                                // surfaces on the UI thread.
                                 _adapter.Machines = t.Result.OrderBy(m => m.Name).ToList();
                                 _adapter.NotifyDataSetChanged();
                             });
@@ -129,6 +135,10 @@ namespace FleetView.Droid
 
                         RunOnUiThread(() =>
                             {
+                                if (t.Status != TaskStatus.RanToCompletion)
+                                {
+                                    return;
+                                }
                                 var couplings = t.Result;
 
                                 // Couplings are sorted by donor name and each coupling's machines

@@ -100,9 +100,9 @@ namespace FleetView.Droid
             viewHolder.Icon.SetImageResource(_context.Resources.GetIdentifier(string.Format("icon_wg_m_{0}", icon),
                                                                               "drawable", _context.PackageName));
 
-            // One list is checked for both IDs, since it holds MachineIds or CouplingIds depending
-            // on ShowDonorname.
-            if (_selectedMachineIds.Contains(machine.MachineId) || _selectedMachineIds.Contains(machine.CouplingId))
+            // The list holds MachineIds or CouplingIds depending on ShowDonorname, so the machine's
+            // id of that kind is looked up.
+            if (_selectedMachineIds.Contains(ShowDonorname ? machine.CouplingId : machine.MachineId))
             { 
                 rowView.SetBackgroundColor(Color.LightGray);
             }

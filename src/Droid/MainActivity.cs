@@ -137,8 +137,9 @@ namespace FleetView.Droid
             try
             {
                 // The dialog is non-blocking, so the service below starts whether or not access is
-                // granted.
-                if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.AccessBackgroundLocation) !=
+                // granted. Background location is a permission of its own only from API 29 on.
+                if ((int)Android.OS.Build.VERSION.SdkInt >= 29 &&
+                    ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.AccessBackgroundLocation) !=
                     Permission.Granted)
                 {
                     // Setup a dialog to encourage user to provide background location service access
@@ -203,7 +204,7 @@ namespace FleetView.Droid
                 {
                     // Thrown only to reach the catch below, which reports it and shows the error
                     // toast.
-                    throw new ArgumentException("Fragment manager", "Fragment manager cannot be null");
+                    throw new ArgumentException("Fragment manager cannot be null", "Fragment manager");
                 }
 
                 // Commit is asynchronous, so the new fragment is attached after this method

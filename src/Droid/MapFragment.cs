@@ -341,6 +341,12 @@ namespace FleetView.Droid
             _map.UiSettings.MyLocationButtonEnabled = false;
 
             _map.CameraChange += Map_CameraChange;
+
+            // The location client may have connected first; its updates start now.
+            if (_apiClient != null && _apiClient.IsConnected)
+            {
+                RequestLocationUpdates();
+            }
         }
 
         private void UpdatePins(List<MapPinModel> pins)
@@ -352,7 +358,7 @@ namespace FleetView.Droid
 
             foreach (var machine in pins)
             {
-                if (machine.Latitude == 0 && machine.Latitude == 0)
+                if (machine.Latitude == 0 || machine.Longitude == 0)
                 {
                     continue;
                 }
@@ -753,10 +759,16 @@ namespace FleetView.Droid
         }
 
         /// <summary>
-        /// Needs a ready map and a connected client; both update intervals are one second.
+        /// Needs a ready map and a connected client, and waits for OnMapReady without a map; both
+        /// update intervals are one second.
         /// </summary>
         private void RequestLocationUpdates()
         {
+            if (_map == null)
+            {
+                return;
+            }
+
             _map.MyLocationEnabled = true;
 
             var request = new LocationRequest();

@@ -54,6 +54,9 @@ namespace FleetView.Droid
 
     public override void OnDestroy()
     {
+      // The heartbeat ends with the service.
+      _timer?.Dispose();
+      _timer = null;
       base.OnDestroy();
     }
 

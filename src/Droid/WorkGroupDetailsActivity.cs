@@ -47,14 +47,21 @@ namespace FleetView.Droid
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
             Window.AddFlags(WindowManagerFlags.KeepScreenOn);
 
-            // The extra defaults to -1 when it is absent, so no group matches and _workGroup stays
-            // null.
+            // The extra defaults to -1 when it is absent, so no group matches; the screen then
+            // closes, as it does for a group that is no longer held (e.g. deleted meanwhile).
             _workGroupId = Intent.GetLongExtra("WorkGroupId", -1);
             _workGroup = ((FleetViewApplication)Application).CommunicationClient.Workgroups.FirstOrDefault(w => w.Id.Equals(_workGroupId));
+            if (_workGroup == null)
+            {
+                Finish();
+                return;
+            }
 
             // Borrowed machines carry a non-zero CouplingId and are tracked by that id; own
-            // machines are tracked by MachineId. This appends to the existing id lists rather than
-            // replacing them.
+            // machines are tracked by MachineId. The id lists are rebuilt, so opening the group
+            // again adds no duplicates.
+            _workGroup.CouplingIds.Clear();
+            _workGroup.MachineIds.Clear();
             foreach (var machine in _workGroup.Machines)
             {
                 if (machine.CouplingId != 0)
@@ -101,13 +108,16 @@ namespace FleetView.Droid
             _adapterExternalMachines.Machines = _workGroup.Machines.Where(machine => machine.CouplingId != 0)
                                                                    .OrderBy(m => m.Name)
                                                                    .ToList();
-            ((FleetViewApplication)Application).CommunicationClient.GetCouplingsAsync().ContinueWith(t =>
+            ((FleetViewApplication)Application).CommunicationClient.GetCouplingsAsync().ContinueWith(t => RunOnUiThread(() =>
             {
                 // Couplings supply the lending party's name for each borrowed machine, so the list
-                // redraws once they arrive.
-                _adapterExternalMachines.Couplings = t.Result;
-                _adapterExternalMachines.NotifyDataSetChanged();
-            });
+                // redraws on the UI thread once they arrive; a failed load leaves them empty.
+                if (t.Status == TaskStatus.RanToCompletion)
+                {
+                    _adapterExternalMachines.Couplings = t.Result;
+                    _adapterExternalMachines.NotifyDataSetChanged();
+                }
+            }));
 
             _sectionedAdapter = new SectionedWorkGroupDetailsAdapter(this, _isAdmin);
             // Own machines must be the first section. The sectioned adapter tags the first
@@ -125,6 +135,8 @@ namespace FleetView.Droid
         protected override void OnResume()
         {
             base.OnResume();
+            // Detached first, so resuming again after another screen adds no second handler.
+            ((FleetViewApplication)Application).CommunicationClient.NetworkNotReachable -= CommunicationClient_NetworkNotReachable;
             ((FleetViewApplication)Application).CommunicationClient.NetworkNotReachable += CommunicationClient_NetworkNotReachable;
 
             if (_comeFromParent)
@@ -179,6 +191,11 @@ namespace FleetView.Droid
             else
             {
                 _workGroup = ((FleetViewApplication)Application).CommunicationClient.Workgroups.FirstOrDefault(w => w.Id.Equals(_workGroupId));
+                if (_workGroup == null)
+                {
+                    Finish();
+                    return;
+                }
                 _adapterOwnMachines.Machines = _workGroup.Machines.Where(machine => machine.CouplingId == 0)
                                                                   .OrderBy(m => m.Name)
                                                                   .ToList();
@@ -277,6 +294,14 @@ namespace FleetView.Droid
             });
 
             ((FleetViewApplication)Application).CommunicationClient.NetworkNotReachable -= CommunicationClient_NetworkNotReachable;
+        }
+
+        protected override void OnDestroy()
+        {
+            // OnPause detaches only when leaving by Up to save; every other way out (Back, a delete,
+            // a non-admin leaving, a missing name or machine) detaches here.
+            ((FleetViewApplication)Application).CommunicationClient.NetworkNotReachable -= CommunicationClient_NetworkNotReachable;
+            base.OnDestroy();
         }
 
         public override bool OnSupportNavigateUp()

@@ -102,7 +102,8 @@ namespace FleetView.Droid
                 holder.ExternalMachineName.Text = machine.Name;
 
                 // The donor comes from the coupling that lists this MachineId; if several match,
-                // the last one wins.
+                // the last one wins, and with none the label stays empty.
+                holder.DonorName.Text = string.Empty;
                 foreach (var coupling in Couplings)
                 {
                     foreach (var m in coupling.CoupledMachines)
@@ -127,14 +128,15 @@ namespace FleetView.Droid
 
         public override void NotifyDataSetChanged()
         {
-            base.NotifyDataSetChanged();
-
-            // The placeholder is added after notifying. Callers that assign Machines must call
-            // this to get the blank row when the list is empty.
+            // The placeholder is added before notifying, so the list reads the count with it.
+            // Callers that assign Machines must call this to get the blank row when the list is
+            // empty.
             if (Machines.Count == 0)
             {
                 Machines.Add(new Machine());
             }
+
+            base.NotifyDataSetChanged();
         }
     }
 

@@ -80,11 +80,13 @@ namespace FleetView.Droid
 
         protected override void OnResume()
         {
-            // Subscribed on every resume but removed only in OnStop, so a pause without a stop
-            // adds a second handler and each tap toggles twice.
+            // Subscribed on every resume but removed only in OnStop, so each is removed first: a
+            // pause without a stop must not add a second handler.
+            _listView.ItemClick -= ListView_ItemClick;
             _listView.ItemClick += ListView_ItemClick;
 
             var fleetViewApp = (FleetViewApplication)this.Application;
+            fleetViewApp.CommunicationClient.NetworkNotReachable -= CommunicationClient_NetworkNotReachable;
             fleetViewApp.CommunicationClient.NetworkNotReachable += CommunicationClient_NetworkNotReachable;
 
             var progressDialog = new Android.App.ProgressDialog(this);

@@ -64,7 +64,7 @@ namespace Android.App
         internal Activity Caller;
         internal int RequestCode = -1;
         internal Result ResultCode = Result.Canceled;
-        internal bool Resumed;
+        internal bool Resumed, Finishing;
         // The phone this activity runs on, also after a new Device has started.
         private readonly Device _device = Device.Current;
         private string _title;
@@ -122,7 +122,11 @@ namespace Android.App
         public T FindViewById<T>(int id) where T : View => ContentView?.FindViewById<T>(id);
         public View FindViewById(int id) => ContentView?.FindViewById(id);
         public void RunOnUiThread(Action action) => _device.RunOnUiThread(action);
-        public void Finish() => _device.Finish(this);
+        public void Finish()
+        {
+            Finishing = true;
+            _device.Finish(this);
+        }
         public void SetResult(Result resultCode) => ResultCode = resultCode;
         public void StartActivityForResult(Intent intent, int requestCode) => _device.StartActivity(intent, this, requestCode);
         public override void StartActivity(Intent intent) => _device.StartActivity(intent, this, -1);

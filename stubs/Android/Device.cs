@@ -131,6 +131,7 @@ namespace Android
                 "dialog" => PressDialog(words[1]),
                 "up" => Top is Support.V7.App.AppCompatActivity a && a.SupportActionBar?.HomeAsUp == true ? Do(() => a.OnSupportNavigateUp()) : "no Up arrow on this screen",
                 "back" => Top == null ? "no activity" : Do(Top.OnBackPressed),
+                "cover" => Top == null ? "no activity" : Do(() => { Top.PerformPause(); Top.PerformResume(); }),
                 "location" => Location(double.Parse(words[1], CultureInfo.InvariantCulture), double.Parse(words[2], CultureInfo.InvariantCulture),
                     float.Parse(words[3], CultureInfo.InvariantCulture), float.Parse(words[4], CultureInfo.InvariantCulture)),
                 "compass" => Compass(float.Parse(words[1], CultureInfo.InvariantCulture)),
@@ -225,6 +226,9 @@ namespace Android
             previous?.PerformPause();
             _activities.Add(activity);
             activity.PerformCreate();
+            // One that finishes in OnCreate is never shown; the previous one comes back.
+            if (activity.Finishing)
+                return;
             activity.PerformResume();
             previous?.PerformStop();
         });
@@ -234,7 +238,7 @@ namespace Android
             if (!_activities.Contains(activity))
                 return;
             bool top = activity == Top;
-            if (top)
+            if (top && activity.Resumed)
                 activity.PerformPause();
             _activities.Remove(activity);
             if (top && Top != null)

@@ -54,6 +54,7 @@ namespace FleetView.Tests
             Device.Execute("drawer menu_item_navigation_drawer_item_meeting_points");
 
             Device.Execute("menu menu_select_workgroups");
+            Device.Execute("cover");
             string screen = Device.Execute("wait 1");
             Assert.Contains("0: tv_title: \"Harvest North\" | cb_followed: [x]", screen);
             Assert.Contains("1: tv_title: \"Talgrund Silage\" | cb_followed: [x]", screen);
@@ -85,6 +86,7 @@ namespace FleetView.Tests
             Assert.Contains("toast: \"Please add at least one machine to the working group.\"", Device.Execute("menu create_workingGroup_menu_create"));
 
             Device.Execute("tap editbutton 1");
+            Device.Execute("cover");
             Device.Execute("wait 1");
             Assert.Contains("1: bg #d3d3d3 | iv_icon: icon_wg_m_maehdrescher | tv_title: \"Combine South\"", Device.Execute("row lv_machines 1"));
             Device.Execute("back");
@@ -145,6 +147,23 @@ namespace FleetView.Tests
             Assert.Contains("workGroupName: \"Harvest North\" (read-only)", screen);
             Assert.Contains("menu: \n", screen);
             Assert.DoesNotContain("editbutton", screen);
+
+            Device.Execute("up");
+            Device.Execute("network off");
+            Assert.DoesNotContain("toast", Device.Execute("wait 17"));
+        }
+
+        [Fact]
+        public async Task GroupDeletedElsewhereOpensNoScreen()
+        {
+            LogInAndFollow(Anna, AnnaPassword, 0);
+            Device.Execute("drawer menu_item_navigation_drawer_item_meeting_points");
+            Assert.True(await Client(Anna, AnnaPassword).DeleteWorkingGroupAsync(301));
+            Device.Execute("wait 9");
+
+            string screen = Device.Execute("row workGroupsListView 0");
+            Assert.StartsWith("== MainActivity \"Working groups\"", screen);
+            Assert.Contains("list workGroupsListView: 0 rows", Device.Execute("drawer menu_item_navigation_drawer_item_meeting_points"));
         }
 
         [Fact]
