@@ -264,10 +264,11 @@ namespace FleetView.Droid
 
         private void CommunicationClient_NetworkNotReachable(object sender, NetworkStateEventArgs e)
         {
-            // The toast is shown at most once per activity instance.
+            // The toast is shown at most once per activity instance; the event may be raised off the
+            // UI thread, so the toast is posted to it.
             if (e.NetworkState == NetworkStates.Offline && !_noInternetAlertAlreadyShown)
             {
-                Toast.MakeText(this, GetString(Resource.String.alert_network_not_available), ToastLength.Long).Show();
+                RunOnUiThread(() => Toast.MakeText(this, GetString(Resource.String.alert_network_not_available), ToastLength.Long).Show());
                 _noInternetAlertAlreadyShown = true;
             }
         }

@@ -378,10 +378,11 @@ namespace FleetView.Droid
         //check if the network is offline
         private void CommunicationClient_NetworkNotReachable(object sender, NetworkStateEventArgs e)
         {
-            // At most one offline toast is shown per activity instance.
+            // At most one offline toast is shown per activity instance; the event may be raised off
+            // the UI thread, so the toast is posted to it.
             if (e.NetworkState == NetworkStates.Offline && !_noInternetAlertAlreadyShown)
             {
-                Toast.MakeText(this, GetString(Resource.String.timeout_main), ToastLength.Long).Show();
+                RunOnUiThread(() => Toast.MakeText(this, GetString(Resource.String.timeout_main), ToastLength.Long).Show());
                 _noInternetAlertAlreadyShown = true;
             }
         }
