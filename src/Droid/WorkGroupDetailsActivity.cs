@@ -79,11 +79,8 @@ namespace FleetView.Droid
             var headerView = (ViewGroup)LayoutInflater.Inflate(Resource.Layout.workGroupDetails_header, _listView, false);
             _workGroupName = headerView.FindViewById<EditText>(Resource.Id.workGroupName);
 
-            if (_workGroup != null)
-            {
-                _workGroupName.Text = _workGroup.Name;
-                Title = _workGroup.Name;
-            }
+            _workGroupName.Text = _workGroup.Name;
+            Title = _workGroup.Name;
 
             // Only the user whose Id equals AdminLicenceId may edit. A group without an admin id
             // is read-only for everyone.
