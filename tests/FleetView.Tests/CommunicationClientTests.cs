@@ -122,12 +122,8 @@ namespace FleetView.Tests
         {
             var client = Client(Anna, AnnaPassword);
             client.Workgroups = await client.GetWorkGroupInfoAsync(new List<long> { 301 });
-            var refreshed = new TaskCompletionSource();
-            client.DataRefreshed += (s, e) => refreshed.TrySetResult();
 
-            client.StartRefreshTimer();
-            await refreshed.Task.WaitAsync(TimeSpan.FromSeconds(10));
-            client.StopRefreshTimer();
+            await RefreshOnce(client);
 
             Assert.Equal(7, client.MachineLiveData.MachineData.Count);
             Assert.Equal(4101, client.UserInfo.Id);
@@ -140,12 +136,21 @@ namespace FleetView.Tests
                 $"{Anna};14.12.2026;10:00:00;10:00:01;10:00:01;https://rest-demo.fleet-backend.example/TSRest/prod/v001/workinggroup/info/301;" });
             var demo = Client(Anna, AnnaPassword, "rest-demo.fleet-backend.example");
             demo.Workgroups = await demo.GetWorkGroupInfoAsync(new List<long> { 301 });
-            var refreshed = new TaskCompletionSource();
-            demo.DataRefreshed += (s, e) => refreshed.TrySetResult();
 
-            demo.StartRefreshTimer();
+            await RefreshOnce(demo);
+        }
+
+        /// <summary>
+        /// Runs the client's refresh timer until one refresh has finished, at most ten seconds.
+        /// </summary>
+        private static async Task RefreshOnce(CommunicationClient client)
+        {
+            var refreshed = new TaskCompletionSource();
+            client.DataRefreshed += (s, e) => refreshed.TrySetResult();
+
+            client.StartRefreshTimer();
             await refreshed.Task.WaitAsync(TimeSpan.FromSeconds(10));
-            demo.StopRefreshTimer();
+            client.StopRefreshTimer();
         }
 
         [Fact]
