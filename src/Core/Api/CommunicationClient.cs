@@ -79,16 +79,16 @@ namespace FleetView.Core.Api
 			// The first host label picks the live-tracking and UDP host:
 			// "prod-4001.telematics.example" gives "live-4001", a label without '-' gives plain
 			// "live". Only the part after the first '-' is kept, so "a-b-c" yields "live-b".
-			string[] demo = baseUrl.Host.Split('.');
-			string deiveId = "live";
+			string[] hostLabels = baseUrl.Host.Split('.');
+			string liveHost = "live";
 
-			if (demo[0].Contains('-'))
+			if (hostLabels[0].Contains('-'))
 			{
-				deiveId = deiveId + "-" + demo[0].Split('-')[1];
+				liveHost = liveHost + "-" + hostLabels[0].Split('-')[1];
 			}
 
 			_baseUrl = baseUrl.ToString();
-			_liveDataBaseUrl = $@"https://{deiveId}.telematics.example/telematics-livetracking";
+			_liveDataBaseUrl = $@"https://{liveHost}.telematics.example/telematics-livetracking";
 			_geosensor = geosensor;
 			_appDeviceId = appDeviceId;
 			_networksensor = networkSensor;
@@ -96,7 +96,7 @@ namespace FleetView.Core.Api
 			Password = password;
 			// The UDP host follows the same live host prefix as _liveDataBaseUrl, so both always
 			// point at the same environment.
-			UdpCommunicationClient.Url = deiveId + ".telematics.example";
+			UdpCommunicationClient.Url = liveHost + ".telematics.example";
 			UdpCommunicationClient.Port = 7700;
 			Workgroups = new List<WorkGroup>();
 			_lastSuccessfulHeartbeat = new DateTime();
@@ -495,8 +495,8 @@ namespace FleetView.Core.Api
 
 			using (HttpClient client = CreateHttpClientWithCredentials())
 			{
-				var jsonClient = JsonConvert.SerializeObject(machine);
-				StringContent content = new StringContent(jsonClient, Encoding.UTF8, "application/json");
+				var machineJson = JsonConvert.SerializeObject(machine);
+				StringContent content = new StringContent(machineJson, Encoding.UTF8, "application/json");
 				string url = $"{_baseUrl}/prod/v002/machines/fleetviewmachine/create/universal";
 
 				DateTime requestStartTime = DateTime.Now;
