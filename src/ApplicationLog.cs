@@ -38,10 +38,9 @@ namespace FleetView
         public static void Report(Exception exception, string key, string value)
         {
             // Wraps a single key/value pair as the property map that TrackError expects.
-            Dictionary<string, string> ex = new Dictionary<string, string>();
-            ex.Add(key,value);
-            Dictionary<string, string> dictionary = ex;
-            Crashes.TrackError(exception,dictionary);
+            Dictionary<string, string> properties = new Dictionary<string, string>();
+            properties.Add(key,value);
+            Crashes.TrackError(exception,properties);
         }
         public static void Report(Exception exception, Dictionary<string, string> value)
         {
