@@ -66,11 +66,11 @@ namespace FleetView.Droid
             // Returning false keeps the user on this screen until a non-blank name is entered.
             return false;
           }
-          var Intent = new Intent(this, typeof(CreateWorkgroupActivity));
+          var intent = new Intent(this, typeof(CreateWorkgroupActivity));
           // The next screen reads the name from the "WorkGroupName" extra; both places that start
           // it must use the same key.
-          Intent.PutExtra("WorkGroupName", _workGroupNameTextView.Text);
-          StartActivityForResult(Intent, 0);
+          intent.PutExtra("WorkGroupName", _workGroupNameTextView.Text);
+          StartActivityForResult(intent, 0);
           return true;
         default:
           return base.OnOptionsItemSelected(item);
@@ -105,9 +105,9 @@ namespace FleetView.Droid
           Toast.MakeText(this, GetString(Resource.String.login_workingGroupNameRequired), ToastLength.Short).Show();
           return;
         }
-        var Intent = new Intent(this, typeof(CreateWorkgroupActivity));
-        Intent.PutExtra("WorkGroupName", _workGroupNameTextView.Text);
-        StartActivityForResult(Intent, 0);
+        var intent = new Intent(this, typeof(CreateWorkgroupActivity));
+        intent.PutExtra("WorkGroupName", _workGroupNameTextView.Text);
+        StartActivityForResult(intent, 0);
       }
     }
   }

@@ -290,12 +290,12 @@ namespace FleetView.Droid
                 padding = 54;
             }
 
-            var params1 = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent)
+            var frameLayoutParams = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent)
             {
                 BottomMargin = (int)(padding * Activity.Resources.DisplayMetrics.Density)
             };
 
-            _frameLayout.LayoutParameters = params1;
+            _frameLayout.LayoutParameters = frameLayoutParams;
 
             _machineInfoBarAdapter.UpdateMachines(machines);
             _machineInfoBarAdapter.NotifyDataSetChanged();

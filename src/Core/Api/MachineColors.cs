@@ -76,24 +76,24 @@ namespace FleetView.Core.Api
       get
       {
         //This set of hex values matches the displaynames for Tractors.
-        var TractorColorCodes = new List<string>();
-        TractorColorCodes.Add("#990066");
-        TractorColorCodes.Add("#3399ff");
-        TractorColorCodes.Add("#006666");
-        TractorColorCodes.Add("#ff6666");
-        TractorColorCodes.Add("#9966ff");
-        TractorColorCodes.Add("#cc9900");
-        TractorColorCodes.Add("#660099");
-        TractorColorCodes.Add("#993300");
-        TractorColorCodes.Add("#00cc99");
-        TractorColorCodes.Add("#00ccff");
+        var tractorColorCodes = new List<string>();
+        tractorColorCodes.Add("#990066");
+        tractorColorCodes.Add("#3399ff");
+        tractorColorCodes.Add("#006666");
+        tractorColorCodes.Add("#ff6666");
+        tractorColorCodes.Add("#9966ff");
+        tractorColorCodes.Add("#cc9900");
+        tractorColorCodes.Add("#660099");
+        tractorColorCodes.Add("#993300");
+        tractorColorCodes.Add("#00cc99");
+        tractorColorCodes.Add("#00ccff");
         // These three share their hex values with other lists but appear in another order.
-        TractorColorCodes.Add("#333333"); //Same Color different name
-        TractorColorCodes.Add("#cc6600"); //Same Color different name
-        TractorColorCodes.Add("#999999"); //Same Color different name
-        TractorColorCodes.Add("#0033ff");
-        TractorColorCodes.Add("#cc00cc");
-        return TractorColorCodes;
+        tractorColorCodes.Add("#333333"); //Same Color different name
+        tractorColorCodes.Add("#cc6600"); //Same Color different name
+        tractorColorCodes.Add("#999999"); //Same Color different name
+        tractorColorCodes.Add("#0033ff");
+        tractorColorCodes.Add("#cc00cc");
+        return tractorColorCodes;
       }
     }
   }
