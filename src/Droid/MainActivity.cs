@@ -138,7 +138,7 @@ namespace FleetView.Droid
             {
                 // The dialog is non-blocking, so the service below starts whether or not access is
                 // granted. Background location is a permission of its own only from API 29 on.
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 29 &&
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Q &&
                     ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.AccessBackgroundLocation) !=
                     Permission.Granted)
                 {
@@ -159,7 +159,7 @@ namespace FleetView.Droid
                     });
                     // The Cancel button is only added on API 29 and above; older versions show
                     // just OK.
-                    if ((int)Android.OS.Build.VERSION.SdkInt >= 29)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.Q)
                         alert.SetButton2(GetString(Android.Resource.String.Cancel), (c, ev) =>
                         {
                             alert.Dismiss();
@@ -172,7 +172,7 @@ namespace FleetView.Droid
 
                 // API 26 and above refuse background service starts, so a foreground start is used
                 // there.
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     StartForegroundService(new Android.Content.Intent(this, typeof(SendUDPService)));
                 }
